@@ -82,6 +82,7 @@ namespace AlvoRia.Tests
                 finally
                 {
                     Process.Start("pkill", "-f " + folder).WaitForExit();
+                    SpinWait.SpinUntil(() => { try { Machine.Send("GET", "http://localhost:7899/"); return false; } catch (WebException) { return true; } }, 10000);
                 }
             }
         }
