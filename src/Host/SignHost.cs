@@ -73,9 +73,9 @@ namespace BSigner.Host
 
         private static object Sign(byte[] data)
         {
-            if (!File.Exists(ConfigFile.PathConfigPKCS))
+            string[] settings = ConfigFile.ReadConfigPKCS();
+            if (settings == null)
                 throw new Exception("Chưa cấu hình PKCS11");
-            string[] settings = File.ReadAllLines(ConfigFile.PathConfigPKCS);
             var factories = new Pkcs11InteropFactories();
             using (IPkcs11Library library = factories.Pkcs11LibraryFactory.LoadPkcs11Library(factories, settings[0], AppType.MultiThreaded))
             {
@@ -84,7 +84,7 @@ namespace BSigner.Host
                     throw new Exception("Không tìm thấy token");
                 using (ISession session = slot.OpenSession(SessionType.ReadOnly))
                 {
-                    session.Login(CKU.CKU_USER, settings.Length > 1 ? settings[1] : "");
+                    session.Login(CKU.CKU_USER, settings[1]);
                     try
                     {
                         IObjectHandle key = Find(session, factories, CKO.CKO_PRIVATE_KEY, "Không tìm thấy khóa bí mật");

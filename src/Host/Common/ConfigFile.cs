@@ -15,5 +15,14 @@ namespace BSigner.Host.Common
         {
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), fConfigPKCS); }
         }
+
+        // { thư viện, PIN }; null khi chưa cấu hình.
+        public static string[] ReadConfigPKCS()
+        {
+            if (!File.Exists(PathConfigPKCS))
+                return null;
+            string[] lines = File.ReadAllLines(PathConfigPKCS);
+            return new[] { lines[0], lines.Length > 1 ? lines[1] : "" };
+        }
     }
 }

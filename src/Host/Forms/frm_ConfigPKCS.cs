@@ -18,11 +18,11 @@ namespace BSigner.Host.Forms
         public frm_ConfigPKCS()
         {
             InitializeComponent();
-            if (File.Exists(ConfigFile.PathConfigPKCS))
+            string[] settings = ConfigFile.ReadConfigPKCS();
+            if (settings != null)
             {
-                string[] settings = File.ReadAllLines(ConfigFile.PathConfigPKCS);
                 txtLibrary.Text = settings[0];
-                txtPin.Text = settings.Length > 1 ? settings[1] : "";
+                txtPin.Text = settings[1];
             }
         }
 
