@@ -28,7 +28,7 @@ namespace AlvoRia.Client
 
 
                 #region Quét dẹp Process cũ nếu có mở 2 Chương trình
-                // Every other process whose name matches this exe's file name is killed, so the
+                // Every other process whose name matches this exe's file name is killed where it can be, so the
                 // copy starting now replaces the older ones.
                 string CurrentProcessName = System.IO.Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location);
                 Process[] processes = Process.GetProcessesByName(CurrentProcessName);
@@ -39,8 +39,14 @@ namespace AlvoRia.Client
                     {
                         if (CurrentProcess.Id != item.Id)
                         {
-                            Process proc = Process.GetProcessById(item.Id);
-                            proc.Kill();
+                            try
+                            {
+                                Process proc = Process.GetProcessById(item.Id);
+                                proc.Kill();
+                            }
+                            catch (Exception)
+                            {
+                            }
                         }
                     }
                 }
@@ -125,10 +131,11 @@ namespace AlvoRia.Client
             {
                 // The value name is the exe name without extension and the data is the full path.
                 // If writing fails, startup continues without autostart.
-                RegistryKey registry = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-
-                string appName = System.IO.Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location);
-                registry.SetValue(appName, Application.ExecutablePath);
+                using (RegistryKey registry = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true))
+                {
+                    string appName = System.IO.Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location);
+                    registry.SetValue(appName, Application.ExecutablePath);
+                }
             }
             catch
             {
