@@ -41,8 +41,7 @@ namespace AlvoRia.Client
                         {
                             try
                             {
-                                Process proc = Process.GetProcessById(item.Id);
-                                proc.Kill();
+                                Process.GetProcessById(item.Id).Kill();
                             }
                             catch (Exception)
                             {
