@@ -81,7 +81,7 @@ namespace AlvoRia.Client
             UpdateMenuItem.Image = Properties.Resources.downloadx16_3;
             UpdateMenuItem.Click += new EventHandler(UpdateMenuItem_Click);
 
-            this.ConfigPKCSMenuItem.Name = "ConfigMenuItem";
+            this.ConfigPKCSMenuItem.Name = "ConfigPKCSMenuItem";
             this.ConfigPKCSMenuItem.Size = new System.Drawing.Size(152, 22);
             this.ConfigPKCSMenuItem.Text = "Cấu hình PKCS11";
             this.ConfigPKCSMenuItem.Image = Properties.Resources.settingsx16_6;
